@@ -93,9 +93,9 @@ namespace BriraLia.DraleTia
 
             // Both children share the same position and width, so only the one brought to front is
             // visible.
-            this.textBox.Left = this.Left;
+            this.textBox.Left = 0;
             this.textBox.Width = this.Width;
-            this.comboBox.Left = this.Left;
+            this.comboBox.Left = 0;
             this.comboBox.Width = this.Width;
         }
 
