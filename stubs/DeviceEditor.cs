@@ -1,6 +1,5 @@
 // Stand-in for the PLC IDE's SDK (the host cannot be had here): the device editor types that
 // the plug-in implements or calls, and a plain editor frame that hands out a device's connectors.
-using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using _3S.CoDeSys.DeviceObject;
@@ -16,27 +15,18 @@ namespace _3S.CoDeSys.DeviceEditor
     {
         string PageName { get; }
 
-        Icon Icon { get; }
-
         Control Control { get; }
     }
 
     public interface IEditorPageAppearance
     {
-        string PageIdentifier { get; }
     }
 
     public interface IBaseDeviceEditor
     {
-        bool HideGenericEditor { get; }
-
         IEditorPage[] Pages { get; }
 
-        HideParameterDelegate GetParameterFilter();
-
         void Reload();
-
-        void Save(bool commit);
     }
 
     public interface IConnectorEditorFrame
