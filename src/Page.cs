@@ -67,6 +67,12 @@ namespace BriraLia.DraleTia
                 this.components.Dispose();
             }
 
+            if (disposing)
+            {
+                // Detach from the host's managers, as when the project closes.
+                this.ObjectMgrProjectClosing(this, null);
+            }
+
             base.Dispose(disposing);
         }
 
@@ -350,12 +356,11 @@ namespace BriraLia.DraleTia
                                 valueText);
                             break;
 
-                        // Unparseable input reverts to the stored value; the range of USINT is not
-                        // checked here.
+                        // Unparseable or out of range input reverts to the stored value.
                         case "USINT":
                         case "UINT":
                             uint theUint;
-                            if (!uint.TryParse(valueText, out theUint))
+                            if (!uint.TryParse(valueText, out theUint) || (theUint > (para.DisplayedDataType == "USINT" ? byte.MaxValue : ushort.MaxValue)))
                             {
                                 valueText = para.Value;
                             }
@@ -364,7 +369,7 @@ namespace BriraLia.DraleTia
 
                         case "REAL":
                             double theDble;
-                            if (!double.TryParse(valueText, out theDble))
+                            if (!double.TryParse(valueText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out theDble))
                             {
                                 valueText = para.Value;
                             }
@@ -372,9 +377,8 @@ namespace BriraLia.DraleTia
                             break;
 
                         case "TIME":
-                            // Only lower-case "t#" prefixes are accepted before the IEC time
-                            // check.
-                            if ((!valueText.StartsWith("t#", StringComparison.Ordinal)) || (!this.recordingGroupMgr.IsValidIECTime(valueText)))
+                            // A "t#" prefix, in either case, is needed before the IEC time check.
+                            if ((!valueText.StartsWith("t#", StringComparison.OrdinalIgnoreCase)) || (!this.recordingGroupMgr.IsValidIECTime(valueText)))
                             {
                                 valueText = para.Value;
                             }

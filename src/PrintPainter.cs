@@ -36,6 +36,11 @@ namespace BriraLia.DraleTia
         private readonly RecordingGroupMgr recordingGroupMgr;
 
         /// <summary>
+        /// First parameter row of the next page.
+        /// </summary>
+        private int nextRow;
+
+        /// <summary>
         /// Initializes a new instance of the PrintPainter class.
         /// </summary>
         /// <param name="theRecordingGroupMgr">RecordingGroupMgr containing the data to be printed.</param>
@@ -66,6 +71,7 @@ namespace BriraLia.DraleTia
             var ptn = new Point(ctx.ThisPageRect.X, ctx.ThisPageRect.Y);
             ctx.Graphics.DrawString(Properties.Resources.Parameters + ":", font, brush, ptn);
 
+            font.Dispose();
             font = new Font(FontFamily, 8.0F, FontStyle.Underline);
 
             // Print column headers
@@ -84,13 +90,20 @@ namespace BriraLia.DraleTia
             // Covers the title line and the header line.
             nConsumedHeight += 2 * height;
 
+            font.Dispose();
             font = new Font(FontFamily, 8.0F);
 
             // Move through the objects adding all selected and printable items.
             int rowCount = this.recordingGroupMgr.GroupParameterList.Count;
-            // All rows are printed on one page; nothing checks the page height.
-            for (int row = 0; row < rowCount; row++)
+            // Rows that do not fit on the page go to the next one; each page takes at least one row.
+            int row;
+            for (row = this.nextRow; row < rowCount; row++)
             {
+                if ((row > this.nextRow) && (ptn.Y + height > ctx.ThisPageRect.Bottom))
+                {
+                    break;
+                }
+
                 // Print the signal names and values.
                 for (int idx = 0; idx < this.columnOffsets.Length; idx++)
                 {
@@ -122,8 +135,12 @@ namespace BriraLia.DraleTia
                 ptn.Y += height;
             }
 
-            // Always false, so the printout never continues on a further page.
-            return false;
+            this.nextRow = row;
+            font.Dispose();
+            brush.Dispose();
+
+            // True while rows are left for a further page.
+            return row < rowCount;
         }
     }
 }

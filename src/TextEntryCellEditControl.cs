@@ -72,9 +72,9 @@ namespace BriraLia.DraleTia
                     // EditingControlDataGridView must be set and rowIndex valid before the flag
                     // changes, or this line throws.
                     var cellValue = this.EditingControlDataGridView.Rows[this.rowIndex].Cells[EditableColumnIndex].Value;
-                    // A null cell value is never overwritten, and an equal value is not written
-                    // again, so CellValueChanged fires only on a real change.
-                    if ((cellValue != null) && (cellValue.ToString() != this.Value))
+                    // An equal value is not written again, so CellValueChanged fires only on a real
+                    // change; an empty (null) cell takes the value.
+                    if ((cellValue == null) || (cellValue.ToString() != this.Value))
                     {
                         this.EditingControlDataGridView.Rows[this.rowIndex].Cells[EditableColumnIndex].Value = this.Value;
                     }

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using BriraLia.BriraLiaRecordingPoint;
 using Xunit;
@@ -59,6 +61,20 @@ namespace BriraLia.DraleTia.Tests
                 Assert.Equal("5", host.ParameterValue(200000));
                 Assert.Equal("0.5", host.ParameterValue(202000));
                 Assert.Equal("0.5", host.Grid[ValueColumn, 4].Value);
+
+                // A decimal comma is no REAL literal, whatever the machine's culture.
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Edit(host, 4, "0,7");
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
+
+                Assert.Equal("0.5", host.ParameterValue(202000));
             }
         }
 
@@ -86,6 +102,15 @@ namespace BriraLia.DraleTia.Tests
                 Edit(host, 0, "Slow");
                 Assert.Equal("2", host.ParameterValue(192000));
                 Assert.Equal("Slow", host.Grid[ValueColumn, 0].Value);
+            }
+
+            using (var host = new Host())
+            {
+                // An index with no name leaves the cell empty; a name chosen then is still stored.
+                host.Connector.Parameters[0].Value = "7";
+                host.Show();
+                Edit(host, 0, "Fast");
+                Assert.Equal("0", host.ParameterValue(192000));
             }
         }
 

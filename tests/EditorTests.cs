@@ -71,6 +71,15 @@ namespace BriraLia.DraleTia.Tests
                         y => Enumerable.Range(0, image.Width).Any(x => image.GetPixel(x, y).GetBrightness() < 0.5));
                     Assert.Equal(line < 8, inked);
                 }
+
+                // A page five lines tall takes the title, the headers and three parameters; the
+                // other three follow on a second page.
+                var shortPage = new PrintContext(graphics, new Rectangle(0, 0, 1240, 5 * lineHeight));
+                painter = ((IPrintableEx)host.Editor.Pages.Single()).CreatePrintPainter(0, 0);
+                Assert.True(painter.PrintPage(shortPage, out consumedHeight));
+                Assert.Equal(5 * lineHeight, consumedHeight);
+                Assert.False(painter.PrintPage(shortPage, out consumedHeight));
+                Assert.Equal(5 * lineHeight, consumedHeight);
             }
         }
     }

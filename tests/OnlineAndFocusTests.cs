@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -20,6 +21,16 @@ namespace BriraLia.DraleTia.Tests
                 host.ObjectMgr.CloseProject();
                 host.OnlineMgr.Login(host.Device);
                 Assert.True(host.Grid.Enabled);
+            }
+
+            using (var host = new Host())
+            {
+                // A page closed while the project stays open no longer follows login.
+                host.Show();
+                var grid = host.Grid;
+                ((IDisposable)host.Editor).Dispose();
+                host.OnlineMgr.Login(host.Device);
+                Assert.True(grid.Enabled);
             }
         }
 
