@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using _3S.CoDeSys.Core;
@@ -369,7 +370,7 @@ namespace BriraLia.DraleTia
 
                         case "REAL":
                             double theDble;
-                            if (!double.TryParse(valueText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out theDble))
+                            if (!double.TryParse(valueText, NumberStyles.Float, CultureInfo.InvariantCulture, out theDble))
                             {
                                 valueText = para.Value;
                             }
