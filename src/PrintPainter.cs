@@ -62,7 +62,7 @@ namespace BriraLia.DraleTia
             // Set printing attributes
             var brush = new SolidBrush(SystemColors.WindowText);
 
-            var font = new Font(FontFamily, 8.0F, FontStyle.Bold);
+            var font = new Font(FontFamily, FontSize, FontStyle.Bold);
             // Row height is two and a half font heights plus one; for a 13 unit font that is 26 +
             // 6 + 1 = 33.
             int height = (2 * font.Height) + (font.Height / 2) + 1;
@@ -72,7 +72,7 @@ namespace BriraLia.DraleTia
             ctx.Graphics.DrawString(Properties.Resources.Parameters + ":", font, brush, ptn);
 
             font.Dispose();
-            font = new Font(FontFamily, 8.0F, FontStyle.Underline);
+            font = new Font(FontFamily, FontSize, FontStyle.Underline);
 
             // Print column headers
             ptn.Y += height;
@@ -91,7 +91,7 @@ namespace BriraLia.DraleTia
             nConsumedHeight += 2 * height;
 
             font.Dispose();
-            font = new Font(FontFamily, 8.0F);
+            font = new Font(FontFamily, FontSize);
 
             // Move through the objects adding all selected and printable items.
             int rowCount = this.recordingGroupMgr.GroupParameterList.Count;
