@@ -327,7 +327,7 @@ namespace BriraLia.DraleTia
                     {
                         if (scanClass == valueText)
                         {
-                            para.Value = scanClassIndex.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            para.Value = scanClassIndex.ToString(CultureInfo.InvariantCulture);
                             break;
                         }
 
@@ -352,7 +352,7 @@ namespace BriraLia.DraleTia
 
                             // Strings are displayed and edited without the quotes
                             valueText = string.Format(
-                                System.Globalization.CultureInfo.CurrentCulture,
+                                CultureInfo.CurrentCulture,
                                 "\"{0}\"", 
                                 valueText);
                             break;
