@@ -207,16 +207,16 @@ namespace BriraLia.DraleTia
             TextEntryCellEditControl.EditableColumnIndex = ValueColumnIndex;
 
             // Templates for use when this.DisplayGroupParameters() fills in parameter attributes
-            var comboTemplateCell = new SelectionCell();
+            var selectionTemplateCell = new SelectionCell();
             var textTemplateCell = new TextEntryCell();
 
             // Parameter list
-            this.InitialiseColumn(true, Properties.Resources.Parameter, WideColumn, comboTemplateCell);
-            this.InitialiseColumn(true, Properties.Resources.Type, MediumColumn, comboTemplateCell);
+            this.InitialiseColumn(true, Properties.Resources.Parameter, WideColumn, selectionTemplateCell);
+            this.InitialiseColumn(true, Properties.Resources.Type, MediumColumn, selectionTemplateCell);
             // Value is the only editable column and the only one using the text entry cell.
             this.InitialiseColumn(false, Properties.Resources.Value, MediumColumn, textTemplateCell);
-            this.InitialiseColumn(true, Properties.Resources.DefaultValue, MediumColumn, comboTemplateCell);
-            this.InitialiseColumn(true, Properties.Resources.Description, WideColumn, comboTemplateCell);
+            this.InitialiseColumn(true, Properties.Resources.DefaultValue, MediumColumn, selectionTemplateCell);
+            this.InitialiseColumn(true, Properties.Resources.Description, WideColumn, selectionTemplateCell);
         }
 
         /// <summary>
